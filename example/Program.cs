@@ -1,0 +1,8 @@
+using GALREVAN.RSAAuthentication.Business;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+
+using var provider = new ServiceCollection().AddRSAServices(new ConfigurationBuilder().Build()).BuildServiceProvider();
+using var scope = provider.CreateScope();
+var rsa = scope.ServiceProvider.GetRequiredService<IRSAHelper>();
+Console.WriteLine(args[0] == "encrypt" ? rsa.Encrypt(args[1]) : args[0] == "decrypt" ? rsa.Decrypt(args[1]) : throw new ArgumentException("usage: encrypt TEXT | decrypt CIPHER"));
