@@ -5,4 +5,4 @@ using Microsoft.Extensions.DependencyInjection;
 using var provider = new ServiceCollection().AddRSAServices(new ConfigurationBuilder().Build()).BuildServiceProvider();
 using var scope = provider.CreateScope();
 var rsa = scope.ServiceProvider.GetRequiredService<IRSAHelper>();
-Console.WriteLine(args[0] == "encrypt" ? rsa.Encrypt(args[1]) : args[0] == "decrypt" ? rsa.Decrypt(args[1]) : throw new ArgumentException("usage: encrypt TEXT | decrypt CIPHER"));
+Console.WriteLine(args[0] == "encrypt" ? rsa.Encrypt(args[1]) : rsa.Decrypt(args[1]));
