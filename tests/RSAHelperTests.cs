@@ -8,23 +8,21 @@ public class RSAHelperTests
 {
     private readonly ServiceProvider _provider = new ServiceCollection().AddRSAServices(new ConfigurationBuilder().Build()).BuildServiceProvider();
 
-    private IRSAHelper Resolve(IServiceScope scope) => scope.ServiceProvider.GetRequiredService<IRSAHelper>();
-
     [Fact]
     public void AddRSAServices_RegistersScopedRSAHelper()
     {
         using var first = _provider.CreateScope();
         using var second = _provider.CreateScope();
-        var helper = Assert.IsType<RSAHelper>(Resolve(first));
-        Assert.Same(helper, Resolve(first));
-        Assert.NotSame(helper, Resolve(second));
+        var helper = Assert.IsType<RSAHelper>(first.ServiceProvider.GetRequiredService<IRSAHelper>());
+        Assert.Same(helper, first.ServiceProvider.GetRequiredService<IRSAHelper>());
+        Assert.NotSame(helper, second.ServiceProvider.GetRequiredService<IRSAHelper>());
     }
 
     [Fact]
     public void Decrypt_ReturnsTextThatEncryptGaveBase64CipherFor()
     {
         using var scope = _provider.CreateScope();
-        var helper = Resolve(scope);
+        var helper = scope.ServiceProvider.GetRequiredService<IRSAHelper>();
         foreach (var text in new[] { "", "password", "Grüße, Ελλάδα 😀" })
         {
             var cipher = helper.Encrypt(text);
@@ -38,7 +36,7 @@ public class RSAHelperTests
     public void Decrypt_ThrowsOnTamperedOrNonBase64Cipher()
     {
         using var scope = _provider.CreateScope();
-        var helper = Resolve(scope);
+        var helper = scope.ServiceProvider.GetRequiredService<IRSAHelper>();
         var bytes = Convert.FromBase64String(helper.Encrypt("password"));
         bytes[10] ^= 1;
         Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => helper.Decrypt(Convert.ToBase64String(bytes)));
