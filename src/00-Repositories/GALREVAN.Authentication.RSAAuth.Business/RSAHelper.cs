@@ -84,11 +84,9 @@ public class RSAHelper : IRSAHelper
     /// <returns></returns>
     private string GetManifestResource(string resourceName)
     {
-        string content = string.Empty;
         using Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
         using StreamReader reader = new StreamReader(stream);
-        content = reader.ReadToEnd();
-        return content;
+        return reader.ReadToEnd();
     }
     #endregion
 }
